@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace BELLATIA.RENLAVIO.CQRSES.Common.Data
+{
+    /// <summary>
+    /// Lazily built sample data; each list is created on first call and the same instance is
+    /// returned afterwards.
+    /// </summary>
+    public class CustomerData
+    {
+        private List<CustomerEntity> _customers;
+        private List<CustomerEntityList> _customerList;
+        private List<CustomerRewardPointEntity> _customerRewards;
+
+        public List<CustomerEntity> Customers()
+        {
+            // An empty list counts as unbuilt, so clearing it makes the next call rebuild the
+            // samples.
+            if (_customers?.Count > 0) return _customers;
+
+            _customers = new List<CustomerEntity>()
+            {
+                new CustomerEntity {Id = 1, Address = "Metro Manila, Philippines", CompanyName = "ABC Company", Firstname = "Richard", Lastname = "Roe", VIP = false},
+                new CustomerEntity {Id = 2, Address = "Sydney, Australia", CompanyName = "LMN Company", Firstname = "Arnav", Lastname = "Desai", VIP = true},
+                new CustomerEntity {Id = 3, Address = "Kuala Lumpur, Malaysia", CompanyName = "XYZ Company", Firstname = "Shirley", Lastname = "Rodriquez", VIP = true}
+            };
+
+            return _customers;
+        }
+
+        public List<CustomerEntityList> CustomerList()
+        {
+            if (_customerList?.Count > 0) return _customerList;
+
+            // Built from Customers(), so the summary matches the full records, minus address and
+            // company.
+            var categories = from customer in Customers()
+                select new CustomerEntityList()
+                {
+                    Id = customer.Id,
+                    Firstname = customer.Firstname,
+                    Lastname = customer.Lastname,
+                    VIP = customer.VIP
+                };
+
+            // Copied into a list so the query runs once and later calls reuse the result.
+            _customerList = new List<CustomerEntityList>(categories);
+            
+            return _customerList;
+        }
+
+        public List<CustomerRewardPointEntity> CustomerRewards()
+        {
+            if (_customerRewards?.Count > 0) return _customerRewards;
+
+            // Timestamps are taken when this list is first built, not fixed values.
+            _customerRewards = new List<CustomerRewardPointEntity>()
+            {
+                new CustomerRewardPointEntity {Id = 22001, CustomerId = 1, Points = 25, Timestamp = DateTime.Now},
+                new CustomerRewardPointEntity {Id = 22002, CustomerId = 1, Points = 80, Timestamp = DateTime.Now},
+                new CustomerRewardPointEntity {Id = 22003, CustomerId = 2, Points = 5, Timestamp = DateTime.Now},
+                new CustomerRewardPointEntity {Id = 22004, CustomerId = 2, Points =96, Timestamp = DateTime.Now},
+                new CustomerRewardPointEntity {Id = 22005, CustomerId =3, Points =30, Timestamp = DateTime.Now},
+                new CustomerRewardPointEntity {Id = 22006, CustomerId = 3, Points =70, Timestamp = DateTime.Now}
+            };
+
+            return _customerRewards;
+        }
+    }
+}
