@@ -7,6 +7,9 @@ using Amazon.Lambda.Core;
 using BELLATIA.RENLAVIO.CQRSES.CommandAddRewardLambda.Models;
 using Amazon.Runtime;
 
+// Assembly attribute to enable the Lambda function's JSON input to be converted into a .NET class.
+[assembly: LambdaSerializer(typeof(Amazon.Lambda.Serialization.SystemTextJson.DefaultLambdaJsonSerializer))]
+
 namespace BELLATIA.RENLAVIO.CQRSES.CommandAddRewardLambda
 {
     public class Function
@@ -45,9 +48,12 @@ namespace BELLATIA.RENLAVIO.CQRSES.CommandAddRewardLambda
 
         private void Initialize()
         {
-            BasicBELLATIACredentials credentials = new BasicBELLATIACredentials(_accessKey, _secretKey);
+            BasicAWSCredentials credentials = new BasicAWSCredentials(_accessKey, _secretKey);
             // The region is fixed here, so the table must exist in that region.
             AmazonDynamoDBConfig config = new AmazonDynamoDBConfig { RegionEndpoint = RegionEndpoint.USEast1 };
+            // Where ServiceURL is set, the client talks to that endpoint instead.
+            string serviceUrl = Environment.GetEnvironmentVariable("ServiceURL");
+            if (!string.IsNullOrEmpty(serviceUrl)) config.ServiceURL = serviceUrl;
             
             _client = new AmazonDynamoDBClient(credentials, config);
         }

@@ -5,9 +5,9 @@ namespace BELLATIA.RENLAVIO.CQRSES.Common
     public static class Helper
     {
         /// <summary>
-        /// Seeded by the current second, so calls within the same second return the same Id. Range
-        /// is 100000 to int.MaxValue - 1, above the sample Ids.
+        /// Drawn from one shared generator, so calls in a row give different Ids. Range is 100000 to
+        /// int.MaxValue - 1, above the sample Ids.
         /// </summary>
-        public static int GetRewardId() => new Random(DateTime.Now.Second).Next(100000, int.MaxValue);
+        public static int GetRewardId() => Random.Shared.Next(100000, int.MaxValue);
     }
 }

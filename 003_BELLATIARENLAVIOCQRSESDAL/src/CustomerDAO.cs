@@ -131,9 +131,14 @@ namespace BELLATIA.RENLAVIO.CQRSES.DAL
             return points;
         }
 
+        /// <summary>
+        /// The customer's reward-point entries whose Timestamp falls in that month and year.
+        /// </summary>
         public IList<object> GetMonthlyStatement(int customerId, int month, int year)
         {
-            return new List<object>();
+            return _data.CustomerRewards()
+                .Where(c => c.CustomerId == customerId && c.Timestamp.Month == month && c.Timestamp.Year == year)
+                .Cast<object>().ToList();
 
         }
 

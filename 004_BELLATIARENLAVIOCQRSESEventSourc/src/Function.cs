@@ -8,6 +8,9 @@ using BellaTia.RENLAVIO.CQRSES.EventSourceCustomer.Models;
 using System;
 using System.Threading.Tasks;
 
+// Assembly attribute to enable the Lambda function's JSON input to be converted into a .NET class.
+[assembly: LambdaSerializer(typeof(Amazon.Lambda.Serialization.SystemTextJson.DefaultLambdaJsonSerializer))]
+
 namespace BELLATIA.RENLAVIO.CQRSES.EventSourceCustomer
 {
     public class Function
@@ -38,11 +41,14 @@ namespace BELLATIA.RENLAVIO.CQRSES.EventSourceCustomer
 
         void Initialize()
         {
-            var credentials = new BasicBELLATIACredentials(_accessKey, _secretKey);
+            var credentials = new BasicAWSCredentials(_accessKey, _secretKey);
             var config = new AmazonDynamoDBConfig()
             {
                 RegionEndpoint = RegionEndpoint.USEast1
             };
+            // Where ServiceURL is set, the client talks to that endpoint instead.
+            var serviceUrl = Environment.GetEnvironmentVariable("ServiceURL");
+            if (!string.IsNullOrEmpty(serviceUrl)) config.ServiceURL = serviceUrl;
             _client = new AmazonDynamoDBClient(credentials, config);
         }
 

@@ -30,7 +30,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.EventSourceLambda.Tests
                     {
                         new DynamoDBEvent.DynamodbStreamRecord
                         {
-                            BellatiaRegion = "us-east-1",
+                            AwsRegion = "us-east-1",
                             EventName = OperationType.INSERT,
                             Dynamodb = new StreamRecord {
                                 ApproximateCreationDateTime = DateTime.Now,
@@ -68,7 +68,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.EventSourceLambda.Tests
                     {
                         new DynamoDBEvent.DynamodbStreamRecord
                         {
-                            BellatiaRegion = "us-east-1",
+                            AwsRegion = "us-east-1",
                             EventName = OperationType.MODIFY,
                             Dynamodb = new StreamRecord {
                                 ApproximateCreationDateTime = DateTime.Now,
@@ -113,7 +113,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.EventSourceLambda.Tests
                     {
                         new DynamoDBEvent.DynamodbStreamRecord
                         {
-                            BellatiaRegion = "us-east-1",
+                            AwsRegion = "us-east-1",
                             EventName = OperationType.REMOVE,
                             Dynamodb = new StreamRecord {
                                 ApproximateCreationDateTime = DateTime.Now,

@@ -38,7 +38,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.EventSourceLambda.Tests
                     {
                         new DynamoDBEvent.DynamodbStreamRecord
                         {
-                            BellatiaRegion = "us-east-1",
+                            AwsRegion = "us-east-1",
                             EventName = OperationType.INSERT,
                             Dynamodb = new StreamRecord {
                                 ApproximateCreationDateTime = DateTime.Now,

@@ -54,11 +54,14 @@ namespace BELLATIA.RENLAVIO.CQRSES.EventSourceReward
         {
             // Both keys come from the fields, so they must be set before this runs. The region is
             // always us-east-1, whatever the Lambda's own region.
-            var creds = new BasicBELLATIACredentials(_accessKey, _secretKey);
+            var creds = new BasicAWSCredentials(_accessKey, _secretKey);
             var config = new AmazonDynamoDBConfig()
             {
                 RegionEndpoint = RegionEndpoint.USEast1
             };
+            // Where ServiceURL is set, the client talks to that endpoint instead.
+            var serviceUrl = Environment.GetEnvironmentVariable("ServiceURL");
+            if (!string.IsNullOrEmpty(serviceUrl)) config.ServiceURL = serviceUrl;
             _client = new AmazonDynamoDBClient(creds, config);
         }
 

@@ -7,6 +7,9 @@ using Amazon.Lambda.Core;
 using Amazon.Runtime;
 using BellaTia.RENLAVIO.CQRSES.QueryRewardLambda.Models;
 
+// Assembly attribute to enable the Lambda function's JSON input to be converted into a .NET class.
+[assembly: LambdaSerializer(typeof(Amazon.Lambda.Serialization.SystemTextJson.DefaultLambdaJsonSerializer))]
+
 namespace BELLATIA.RENLAVIO.CQRSES.QueryRewardLambda
 {
     public class Function
@@ -35,11 +38,14 @@ namespace BELLATIA.RENLAVIO.CQRSES.QueryRewardLambda
 
         private void Initialize()
         {
-            var bellatiaCreds = new BasicBELLATIACredentials(_accessKey, _secretKey);
+            var bellatiaCreds = new BasicAWSCredentials(_accessKey, _secretKey);
             var config = new AmazonDynamoDBConfig
             {
                 RegionEndpoint = RegionEndpoint.USEast1
             };
+            // Where ServiceURL is set, the client talks to that endpoint instead.
+            var serviceUrl = Environment.GetEnvironmentVariable("ServiceURL");
+            if (!string.IsNullOrEmpty(serviceUrl)) config.ServiceURL = serviceUrl;
 
             _client = new AmazonDynamoDBClient(bellatiaCreds, config);
         }

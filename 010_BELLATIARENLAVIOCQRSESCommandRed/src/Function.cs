@@ -7,6 +7,9 @@ using Amazon.Lambda.Core;
 using Amazon.Runtime;
 using BELLATIA.RENLAVIO.CQRSES.CommandRedeemRewardLambda.Models;
 
+// Assembly attribute to enable the Lambda function's JSON input to be converted into a .NET class.
+[assembly: LambdaSerializer(typeof(Amazon.Lambda.Serialization.SystemTextJson.DefaultLambdaJsonSerializer))]
+
 namespace BELLATIA.RENLAVIO.CQRSES.CommandRedeemRewardLambda
 {
     /// <summary>
@@ -36,8 +39,11 @@ namespace BELLATIA.RENLAVIO.CQRSES.CommandRedeemRewardLambda
 
         private void Initialize()
         {
-            var credentials = new BasicBELLATIACredentials(_accessKey, _secretKey);
+            var credentials = new BasicAWSCredentials(_accessKey, _secretKey);
             var config = new AmazonDynamoDBConfig { RegionEndpoint = RegionEndpoint.USEast1 };
+            // Where ServiceURL is set, the client talks to that endpoint instead.
+            var serviceUrl = Environment.GetEnvironmentVariable("ServiceURL");
+            if (!string.IsNullOrEmpty(serviceUrl)) config.ServiceURL = serviceUrl;
             _client = new AmazonDynamoDBClient(credentials, config);
 
         }
