@@ -18,10 +18,10 @@ namespace BELLATIA.RENLAVIO.CQRSES.DAL
         #region Constructors
 
         /// <summary>
-        /// Per-instance counter, so each new DAO's first Create returns 1001, while the customer
-        /// store is shared by all instances.
+        /// Static like the store, so every DAO numbers customers on from the last id: the first
+        /// Create returns 1001.
         /// </summary>
-        private int _customerId = 1000;
+        private static int _customerId = 1000;
 
         public CustomerDAO()
         {

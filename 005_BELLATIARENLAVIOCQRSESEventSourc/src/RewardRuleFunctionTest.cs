@@ -46,5 +46,38 @@ namespace BELLATIA.RENLAVIO.CQRSES.EventSourceLambda.Tests
             Assert.Contains("Event ID: modify-1", (context.Logger as TestLambdaLogger).Buffer.ToString());
             Assert.Null(await rewardFunction.FunctionHandler(JohnDoeCustomerId, context));
         }
+
+        /// <summary>
+        /// The first reward of a customer with no total yet starts the total; the test reads what
+        /// was there before, so it also holds on a table left by an earlier run.
+        /// </summary>
+        [Fact]
+        public async Task InsertedRewardOfCustomerWithNoTotalStartsIt()
+        {
+            var context = new TestLambdaContext();
+            var rewardFunction = new QueryRewardLambda.Function(AccessKey, SecretKey);
+            const int newCustomerId = 11;
+            var insert = new DynamoDBEvent
+            {
+                Records = new List<DynamoDBEvent.DynamodbStreamRecord>
+                {
+                    new DynamoDBEvent.DynamodbStreamRecord
+                    {
+                        EventName = OperationType.INSERT,
+                        Dynamodb = new StreamRecord { NewImage = new Dictionary<string, AttributeValue> {
+                            {"Id", new AttributeValue {N = "1003"}},
+                            {"CustomerId", new AttributeValue {N = newCustomerId.ToString()}},
+                            {"Points", new AttributeValue {N = "10"}},
+                            {"Timestamp", new AttributeValue {S = "2026-01-01T10:00:00"}}
+                        } }
+                    }
+                }
+            };
+            var oldReward = await rewardFunction.FunctionHandler(newCustomerId, context);
+
+            await new EventSourceReward.Function(AccessKey, SecretKey).FunctionHandler(insert, context);
+
+            Assert.Equal((oldReward?.Points ?? 0) + 10, (await rewardFunction.FunctionHandler(newCustomerId, context)).Points);
+        }
     }
 }

@@ -101,6 +101,8 @@ namespace BELLATIA.RENLAVIO.CQRSES.EventSourceReward
 
                     // read customer reward from aggregate query table 
                     CustomerReward customerReward = await dbContext.LoadAsync<CustomerReward>(reward.CustomerId);
+                    // A customer with no row yet starts from a total of 0.
+                    customerReward ??= new CustomerReward { CustomerId = reward.CustomerId };
                     // For example, a stored total of 120 plus a reward of 30 saves 150.
                     customerReward.Points += reward.Points;
                     // save the customer reward back to query table after changing the points

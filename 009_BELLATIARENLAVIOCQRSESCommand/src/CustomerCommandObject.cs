@@ -8,10 +8,10 @@ namespace BELLATIA.RENLAVIO.CQRSES.Command
     {
         static private CustomerData _data;
         /// <summary>
-        /// The counter is per instance while the store is static, so each new object starts again
-        /// at 1000 and its first Create returns 1001.
+        /// The counter is static like the store, so every object numbers customers on from the
+        /// last id: the first Create returns 1001.
         /// </summary>
-        private int _customerId = 1000;
+        static private int _customerId = 1000;
         public CustomerCommandObject()
         {
             // The store is shared by every instance and is created only once, by the first

@@ -19,7 +19,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.Library.Tests
             Assert.Equal(1001, id);
             Assert.NotEqual(command.AddPoints(id, 50), command.RedeemPoints(id, 20));
             command.Delete(id);
-            Assert.Equal(1002, command.Create(new CustomerEntity { Firstname = "John", Lastname = "Doe" }));
+            Assert.Equal(1002, new CustomerCommandObject().Create(new CustomerEntity { Firstname = "John", Lastname = "Doe" }));
         }
 
         [Fact]

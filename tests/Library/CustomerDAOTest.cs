@@ -12,6 +12,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.Library.Tests
         public void CustomerLifeWithPointsAndStatement()
         {
             var dao = new CustomerDAO();
+            Assert.Equal(3, dao.GetCustomerList().Count);
             var id = dao.Create(new CustomerEntity { Firstname = "Jane", Lastname = "Smith" });
             var addId = dao.AddPoints(id, 50);
             var redeemId = dao.RedeemPoints(id, 20);
@@ -27,8 +28,13 @@ namespace BELLATIA.RENLAVIO.CQRSES.Library.Tests
 
             dao.Update(new CustomerEntity { Id = id, Firstname = "Jane", Lastname = "Doe", VIP = true });
             Assert.Equal("Doe", dao.GetCustomer(id).Lastname);
+            Assert.Contains(id, dao.GetVIPCustomers().Select(c => c.Id));
+            var otherId = new CustomerDAO().Create(new CustomerEntity { Firstname = "John", Lastname = "Doe" });
+            Assert.Equal(id + 1, otherId);
             dao.Delete(id);
+            dao.Delete(otherId);
             Assert.Null(dao.GetCustomer(id));
+            Assert.Equal(3, dao.GetCustomerList().Count);
         }
 
         [Fact]

@@ -5,8 +5,8 @@ using System.Linq;
 namespace BELLATIA.RENLAVIO.CQRSES.Common.Data
 {
     /// <summary>
-    /// Lazily built sample data; each list is created on first call and the same instance is
-    /// returned afterwards.
+    /// Lazily built sample data; the customers and rewards are created on first call and the same
+    /// instances are returned afterwards, while the customer summary is built anew from them.
     /// </summary>
     public class CustomerData
     {
@@ -16,9 +16,8 @@ namespace BELLATIA.RENLAVIO.CQRSES.Common.Data
 
         public List<CustomerEntity> Customers()
         {
-            // An empty list counts as unbuilt, so clearing it makes the next call rebuild the
-            // samples.
-            if (_customers?.Count > 0) return _customers;
+            // Built once; a list emptied by deletes stays empty.
+            if (_customers != null) return _customers;
 
             _customers = new List<CustomerEntity>()
             {
@@ -32,8 +31,6 @@ namespace BELLATIA.RENLAVIO.CQRSES.Common.Data
 
         public List<CustomerEntityList> CustomerList()
         {
-            if (_customerList?.Count > 0) return _customerList;
-
             // Built from Customers(), so the summary matches the full records, minus address and
             // company.
             var categories = from customer in Customers()
@@ -45,7 +42,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.Common.Data
                     VIP = customer.VIP
                 };
 
-            // Copied into a list so the query runs once and later calls reuse the result.
+            // Copied into a list on each call, so it shows every create, update and delete.
             _customerList = new List<CustomerEntityList>(categories);
             
             return _customerList;
