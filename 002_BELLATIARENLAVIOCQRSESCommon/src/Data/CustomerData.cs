@@ -11,7 +11,6 @@ namespace BELLATIA.RENLAVIO.CQRSES.Common.Data
     public class CustomerData
     {
         private List<CustomerEntity> _customers;
-        private List<CustomerEntityList> _customerList;
         private List<CustomerRewardPointEntity> _customerRewards;
 
         public List<CustomerEntity> Customers()
@@ -43,9 +42,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.Common.Data
                 };
 
             // Copied into a list on each call, so it shows every create, update and delete.
-            _customerList = new List<CustomerEntityList>(categories);
-            
-            return _customerList;
+            return new List<CustomerEntityList>(categories);
         }
 
         public List<CustomerRewardPointEntity> CustomerRewards()
