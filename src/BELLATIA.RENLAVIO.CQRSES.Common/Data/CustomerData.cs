@@ -32,7 +32,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.Common.Data
         {
             // Built from Customers(), so the summary matches the full records, minus address and
             // company.
-            var categories = from customer in Customers()
+            var customerList = from customer in Customers()
                 select new CustomerEntityList()
                 {
                     Id = customer.Id,
@@ -42,7 +42,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.Common.Data
                 };
 
             // Copied into a list on each call, so it shows every create, update and delete.
-            return new List<CustomerEntityList>(categories);
+            return new List<CustomerEntityList>(customerList);
         }
 
         public List<CustomerRewardPointEntity> CustomerRewards()
