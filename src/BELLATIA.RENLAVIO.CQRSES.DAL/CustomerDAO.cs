@@ -127,8 +127,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.DAL
         {
             // Sums every earn and redeem entry for the customer; a customer with no entries gets
             // 0.
-            var points = _data.CustomerRewards().Where(c => c.CustomerId == customerId).Sum(c => c.Points);
-            return points;
+            return _data.CustomerRewards().Where(c => c.CustomerId == customerId).Sum(c => c.Points);
         }
 
         /// <summary>

@@ -37,8 +37,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.Query
         public int GetCustomerPoints(int customerId)
         {
             // Adds up every reward row for the customer; no rows gives zero.
-            var points = _data.CustomerRewards().Where(c => c.CustomerId == customerId).Sum(c => c.Points);
-            return points;
+            return _data.CustomerRewards().Where(c => c.CustomerId == customerId).Sum(c => c.Points);
 
         }
     }

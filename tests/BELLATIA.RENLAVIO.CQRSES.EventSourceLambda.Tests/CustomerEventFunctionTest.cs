@@ -84,7 +84,7 @@ namespace BELLATIA.RENLAVIO.CQRSES.EventSourceLambda.Tests
                                     {"VIP", new AttributeValue {N="1"}},
                                 },
                                 NewImage = new Dictionary<string, AttributeValue> {
-                                    {"Id", new AttributeValue {N = "10"}},
+                                    {"Id", new AttributeValue {N = JohnDoeCustomerId.ToString()}},
                                     {"Firstname", new AttributeValue {S="John"}},
                                     {"Lastname", new AttributeValue {S="Doe"}},
                                     {"CompanyName", new AttributeValue {S="Blue Origin"}},
